@@ -21,7 +21,7 @@ namespace LorleVik.Controller {
             // published article.
             if (keyword != "") {
                 listparam.Add(DbHelper.MakeAndWhere("status", 1));
-                listparam.Add(DbHelper.MakeAndWhere("title", WhereType.like, keyword));
+                listparam.Add(DbHelper.MakeAndWhere("title", WhereType.LIKE, keyword));
                 listparam.Add(DbHelper.MakeOrderBy("postdatetime"));
 
                 newslist = DbHelper.ExecuteList<NewsInfo>(pager, listparam.ToArray());

@@ -37,7 +37,7 @@ namespace LorleVik.Controller {
                 } else if (action == "status") {
                     SqlParam[] updateparam = new SqlParam[]{
                         DbHelper.MakeUpdate("status", 1),
-                        DbHelper.MakeAndWhere("id", WhereType.In, chkid)
+                        DbHelper.MakeAndWhere("id", WhereType.IN, chkid)
                     };
                     DbHelper.ExecuteUpdate<NewsInfo>(updateparam);
                 }
@@ -48,7 +48,7 @@ namespace LorleVik.Controller {
             List<SqlParam> listparam = new List<SqlParam>();
             listparam.Add(DbHelper.MakeAndWhere("status", 0));
             if (sortlist != "") {
-                listparam.Add(DbHelper.MakeAndWhere("sortid", WhereType.In, sortlist));
+                listparam.Add(DbHelper.MakeAndWhere("sortid", WhereType.IN, sortlist));
             }
             listparam.Add(DbHelper.MakeOrderBy("postdatetime"));
 
