@@ -31,7 +31,7 @@ namespace LorleVik.Tests
                 cmd.ExecuteNonQuery();
             }
             // name, category, channel, published, types, views, days old
-            Add("a", 1, 1, 1, "1", 5, 5);
+            Add("a", 1, 1, 1, "12", 5, 5);
             Add("b", 3, 1, 1, "1,2", 9, 1);
             Add("c", 2, 1, 0, "2", 100, 0);
             Add("d", 4, 2, 1, "", 1, 2);
@@ -56,7 +56,7 @@ namespace LorleVik.Tests
             Assert.Equal("b,a", Titles(NewsBll.GetNewsList(10, 1)));
             Assert.Equal("b", Titles(NewsBll.GetNewsList(1, 1)));
             Assert.Equal("b", Titles(NewsBll.GetNewsList(10, 1, 2)));
-            Assert.Equal("b,a", Titles(NewsBll.GetNewsList(10, 1, 1)));
+            Assert.Equal("b", Titles(NewsBll.GetNewsList(10, 1, 1)));
         }
 
         [Fact]
