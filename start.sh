@@ -28,6 +28,7 @@ http {
     scgi_temp_path $RUN;
     server {
         listen 127.0.0.1:$PORT;
+        location ~* ^/(bin|app_data)/ { return 404; }
         location / {
             include /etc/nginx/fastcgi_params;
             fastcgi_param PATH_INFO "";

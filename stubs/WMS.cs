@@ -54,17 +54,56 @@ namespace FangPage.WMS.Model
 
         [Identity(true)]
         [PrimaryKey(true)]
-        public int id { get { return m_id; } set { m_id = value; } }
-        public int channelid { get { return m_channelid; } set { m_channelid = value; } }
-        public int appid { get { return m_appid; } set { m_appid = value; } }
-        public int parentid { get { return m_parentid; } set { m_parentid = value; } }
-        public int subcounts { get { return m_subcounts; } set { m_subcounts = value; } }
-        public int display { get { return m_display; } set { m_display = value; } }
-        public string name { get { return m_name; } set { m_name = value; } }
+        public int id
+        {
+            get { return m_id; }
+            set { m_id = value; }
+        }
+
+        public int channelid
+        {
+            get { return m_channelid; }
+            set { m_channelid = value; }
+        }
+
+        public int appid
+        {
+            get { return m_appid; }
+            set { m_appid = value; }
+        }
+
+        public int parentid
+        {
+            get { return m_parentid; }
+            set { m_parentid = value; }
+        }
+
+        public int subcounts
+        {
+            get { return m_subcounts; }
+            set { m_subcounts = value; }
+        }
+
+        public int display
+        {
+            get { return m_display; }
+            set { m_display = value; }
+        }
+
+        public string name
+        {
+            get { return m_name; }
+            set { m_name = value; }
+        }
+
         /// <summary>
         /// Comma list of the ids of the types offered in this category.
         /// </summary>
-        public string types { get { return m_types; } set { m_types = value; } }
+        public string types
+        {
+            get { return m_types; }
+            set { m_types = value; }
+        }
 
         [BindField(false)]
         public SortAppInfo SortAppInfo
@@ -88,11 +127,20 @@ namespace FangPage.WMS.Model
 
         [Identity(true)]
         [PrimaryKey(true)]
-        public int id { get { return m_id; } set { m_id = value; } }
+        public int id
+        {
+            get { return m_id; }
+            set { m_id = value; }
+        }
+
         /// <summary>
         /// The app's editor page for a category.
         /// </summary>
-        public string indexpage { get { return m_indexpage; } set { m_indexpage = value; } }
+        public string indexpage
+        {
+            get { return m_indexpage; }
+            set { m_indexpage = value; }
+        }
     }
 
     [ModelPrefix("WMS")]
@@ -104,9 +152,23 @@ namespace FangPage.WMS.Model
 
         [Identity(true)]
         [PrimaryKey(true)]
-        public int id { get { return m_id; } set { m_id = value; } }
-        public int display { get { return m_display; } set { m_display = value; } }
-        public string name { get { return m_name; } set { m_name = value; } }
+        public int id
+        {
+            get { return m_id; }
+            set { m_id = value; }
+        }
+
+        public int display
+        {
+            get { return m_display; }
+            set { m_display = value; }
+        }
+
+        public string name
+        {
+            get { return m_name; }
+            set { m_name = value; }
+        }
     }
 
     [ModelPrefix("WMS")]
@@ -114,16 +176,23 @@ namespace FangPage.WMS.Model
     {
         private int m_id;
         private int m_isperm;
-        private string m_name = string.Empty;
 
         [Identity(true)]
         [PrimaryKey(true)]
-        public int id { get { return m_id; } set { m_id = value; } }
+        public int id
+        {
+            get { return m_id; }
+            set { m_id = value; }
+        }
+
         /// <summary>
         /// 1 when the user may publish and manage every article.
         /// </summary>
-        public int isperm { get { return m_isperm; } set { m_isperm = value; } }
-        public string name { get { return m_name; } set { m_name = value; } }
+        public int isperm
+        {
+            get { return m_isperm; }
+            set { m_isperm = value; }
+        }
     }
 
     /// <summary>
