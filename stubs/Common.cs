@@ -29,8 +29,8 @@ namespace FangPage.Common
         /// </summary>
         public static int[] SplitInt(string list)
         {
-            int n = 0;
-            return list.Split(',').Where(s => int.TryParse(s.Trim(), out n)).Select(s => int.Parse(s.Trim())).ToArray();
+            int n;
+            return list.Split(',').Where(s => int.TryParse(s, out n)).Select(int.Parse).ToArray();
         }
     }
 

@@ -267,20 +267,12 @@ namespace FangPage.Data
             return order.Count == 0 ? "" : " ORDER BY " + string.Join(",", order);
         }
 
-        /// <summary>
-        /// Adds the value as a parameter; an int given as text is compared as an int.
-        /// </summary>
         private static string Param(SqliteCommand cmd, object value)
         {
             string name = "@p" + cmd.Parameters.Count;
-            long number;
             if (value is DateTime)
             {
                 value = ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss");
-            }
-            else if (value is string && long.TryParse((string)value, out number))
-            {
-                value = number;
             }
             cmd.Parameters.AddWithValue(name, value);
             return name;

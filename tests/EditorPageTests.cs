@@ -56,8 +56,8 @@ namespace LorleVik.Tests
             int move = site.News("nm-move", 3, 1);
             int delete = site.News("nm-delete", 3, 1);
             // Category 5 belongs to another app, so it is no target.
-            site.Post("admin/newsmanage.aspx?sortid=1", 1, "action", "copy", "chkid", copy.ToString(), "targetid", "4,5");
-            Assert.Equal("3,4", site.Sql("SELECT group_concat(sortid) FROM (SELECT sortid FROM News_News WHERE title = 'nm-copy' ORDER BY sortid)"));
+            site.Post("admin/newsmanage.aspx?sortid=1", 1, "action", "copy", "chkid", copy.ToString(), "targetid", "2,4,5");
+            Assert.Equal("2,3,4", site.Sql("SELECT group_concat(sortid) FROM (SELECT sortid FROM News_News WHERE title = 'nm-copy' ORDER BY sortid)"));
             site.Post("admin/newsmanage.aspx?sortid=1", 1, "action", "remove", "chkid", move.ToString(), "targetid", "2,4");
             Assert.Equal("2,4", site.Sql("SELECT group_concat(sortid) FROM (SELECT sortid FROM News_News WHERE title = 'nm-move' ORDER BY sortid)"));
             Assert.Equal(2L, Row("sortid", "nm-move"));
