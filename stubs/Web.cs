@@ -7,6 +7,7 @@ using System.IO;
 using System.Web;
 using System.Web.UI;
 using FangPage.WMS.Bll;
+using FangPage.WMS.Model;
 
 namespace FangPage.WMS.Web
 {
@@ -20,6 +21,7 @@ namespace FangPage.WMS.Web
         protected string link = "";
         protected string adminpath = VirtualPathUtility.ToAbsolute("~/admin/");
         protected SetupInfo setupinfo = new SetupInfo();
+        internal UserInfo userinfo = new UserInfo();
         private string errmsg;
         private string msgs = "";
 
@@ -30,7 +32,8 @@ namespace FangPage.WMS.Web
             int uid;
             if (cookie != null && int.TryParse(cookie.Value, out uid))
             {
-                userid = UserBll.GetUserInfo(uid).id;
+                userinfo = UserBll.GetUserInfo(uid);
+                userid = userinfo.id;
             }
             ispost = request.HttpMethod == "POST";
             for (int i = 0; i < request.Files.Count; i++)
@@ -87,7 +90,7 @@ namespace FangPage.WMS.Web
 
         protected AdminController()
         {
-            isperm = userid > 0 && UserBll.GetUserInfo(userid).isperm == 1;
+            isperm = userinfo.isperm == 1;
         }
 
         protected override void OnLoad(EventArgs e)
