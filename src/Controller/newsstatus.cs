@@ -6,6 +6,7 @@ using FangPage.WMS.Web;
 using LorleVik.Model;
 using System.Collections.Generic;
 using FangPage.Data;
+using FangPage.Common;
 
 namespace LorleVik.Controller {
     public class newsstatus : AdminController {
@@ -14,7 +15,7 @@ namespace LorleVik.Controller {
         /// with bulk delete and publish.
         /// </summary>
         protected int sortid = FPRequest.GetInt("sortid");
-        protected string sortlist = FPRequest.GetString("sortlist");
+        protected string sortlist = string.Join(",", FPArray.SplitInt(FPRequest.GetString("sortlist")));
         protected SortInfo sortinfo = new SortInfo();
         protected List<NewsInfo> newslist = new List<NewsInfo>();
         protected Pager pager = FPRequest.GetModel<Pager>();
@@ -29,9 +30,9 @@ namespace LorleVik.Controller {
             }
 
             if (ispost) {
-                // chkid holds the ticked article ids, which the delete and publish actions both
-                // act on.
-                string chkid = FPRequest.GetString("chkid");
+                // chkid holds the ticked article ids, kept only where they parse as integers, which
+                // the delete and publish actions both act on.
+                string chkid = string.Join(",", FPArray.SplitInt(FPRequest.GetString("chkid")));
                 if (action == "delete") {
                     DbHelper.ExecuteDelete<NewsInfo>(chkid);
                 } else if (action == "status") {
