@@ -9,11 +9,11 @@ using FangPage.Data;
 using FangPage.Common;
 
 namespace LorleVik.Controller {
+    /// <summary>
+    /// Admin page listing pending articles, optionally limited to the categories in sortlist,
+    /// with bulk delete and publish.
+    /// </summary>
     public class newsstatus : AdminController {
-        /// <summary>
-        /// Admin page listing pending articles, optionally limited to the categories in sortlist,
-        /// with bulk delete and publish.
-        /// </summary>
         protected int sortid = FPRequest.GetInt("sortid");
         protected string sortlist = string.Join(",", FPArray.SplitInt(FPRequest.GetString("sortlist")));
         protected SortInfo sortinfo = new SortInfo();
